@@ -1,0 +1,234 @@
+using Dot;
+using System.Collections.Generic;
+using Ixlelin.Framework;
+using Dot.StreamObject;
+using Ixlelin.Framework.Util;
+
+namespace Ixlelin.UserPanel{
+/// <summary>
+/// Entity for one ZNAPVCDM row; the two mapped properties hold the stored code and name, and the
+/// rest carry status, audit and security data.
+/// </summary>
+public class UID02147AE: EntityObject 
+{
+	#region *** Constructors ***
+	#endregion
+	
+	#region *** Fields ***
+		
+	private string			_APPV_CODE = "";
+	private string			_APPV_NAME01 = "";
+	
+	/// <summary>
+	/// Public field, never null at construction; the controller commits only when it is empty and
+	/// copies it to the view.
+	/// </summary>
+	public	List<LogisticException>			Exceptions = new List<LogisticException>();
+						
+	private string			_DATA_ATVT_CODE="";
+
+	/// <summary>
+	/// Starts as "Unproven"; the controller moves an entity into the view only after a retrieve
+	/// sets it to "Verified".
+	/// </summary>
+	private string			_DATA_STATUS_CODE="Unproven";
+	
+	private string			_ATVT_CODE="";
+	
+	private string			_P_DATA = "";
+	
+	private Wxf				_Wxf = new Wxf();
+
+	private	string			_USECURITY_CODE1 = "";
+	private	string			_USECURITY_CODE2 = "";
+	private	string			_USECURITY_CODE3 = "";
+	private	string			_USECURITY_CODE4 = "";
+	private	string			_USECURITY_CODE5 = "";
+	private	string			_USECURITY_CODE6 = "";
+	/// <summary>
+	/// Defaults to 50 unless set by the caller.
+	/// </summary>
+	private	int				_USECURITY_RIGHT = 50;
+
+	private string			_UZADD_DATE = "";
+	private string			_UZADD_USER = "";
+	private string			_UZCHG_DATE = "";
+	private string			_UZCHG_USER = "";
+	
+	#endregion
+	
+	#region *** General ***
+
+		 [AttributeMapping(TableName="ZNAPVCDM",ColumnName="APPV_CODE")]
+	public string			APPV_CODE {
+		get  {
+			return _APPV_CODE;
+		}
+		set {
+			_APPV_CODE = value;
+		}
+	}
+	
+		 [AttributeMapping(TableName="ZNAPVCDM",ColumnName="APPV_NAME01")]
+	public string			APPV_NAME01 {
+		get  {
+			return _APPV_NAME01;
+		}
+		set {
+			_APPV_NAME01 = value;
+		}
+	}
+	
+	public string	DATA_STATUS_CODE 		{
+		 get {
+			return _DATA_STATUS_CODE;
+		}
+		 set {
+			_DATA_STATUS_CODE=value;
+		}
+	}
+	public string	DATA_ATVT_CODE 		{
+		 get {
+			return _DATA_ATVT_CODE;
+		}
+		 set {
+			_DATA_ATVT_CODE=value;
+		}
+	}
+	public string	ATVT_CODE 		{
+		 get {
+			return _ATVT_CODE;
+		}
+		 set {
+			_ATVT_CODE=value;
+		}
+	}
+	
+	public string	P_DATA 		{
+		 get {
+			return _P_DATA;
+		}
+		 set {
+			_P_DATA=value;
+		}
+	}
+	
+	public Wxf Wxf {
+		get {
+			return _Wxf;
+		}
+		set {
+			_Wxf=value;
+		}
+	}
+	
+	/// <summary>
+	/// Key string for the row, e.g. APPV_CODE "A1" gives Base64 of "APPV_CODE=A1"; it matches the
+	/// PICKUP split format.
+	/// </summary>
+	public string PK_DATA{
+		get {
+			return ZZGeneral.Base64Encoder("APPV_CODE=" + APPV_CODE);
+				}
+		}
+		
+		
+	public string	USECURITY_CODE1 {
+		get {
+			return _USECURITY_CODE1;
+		}
+		set {
+			_USECURITY_CODE1=value;
+		}
+	}
+	public string	USECURITY_CODE2 {
+		get {
+			return _USECURITY_CODE2;
+		}
+		set {
+			_USECURITY_CODE2=value;
+		}
+	}
+	public string	USECURITY_CODE3 {
+		get {
+			return _USECURITY_CODE3;
+		}
+		set {
+			_USECURITY_CODE3=value;
+		}
+	}
+	public string	USECURITY_CODE4 {
+		get {
+			return _USECURITY_CODE4;
+		}
+		set {
+			_USECURITY_CODE4=value;
+		}
+	}
+	public string	USECURITY_CODE5 {
+		get {
+			return _USECURITY_CODE5;
+		}
+		set {
+			_USECURITY_CODE5=value;
+		}
+	}
+	public string	USECURITY_CODE6 {
+		get {
+			return _USECURITY_CODE6;
+		}
+		set {
+			_USECURITY_CODE6=value;
+		}
+	}
+
+	public int		USECURITY_RIGHT 		{
+		 get {
+			return _USECURITY_RIGHT;
+		}
+		 set {
+			_USECURITY_RIGHT=value;
+		}
+	}
+
+	public string		UZADD_DATE {
+		get {
+			return _UZADD_DATE;
+		}
+		set {
+			_UZADD_DATE = value;
+		}
+	}
+
+	public string		UZADD_USER {
+		get {
+			return _UZADD_USER;
+		}
+		set {
+			_UZADD_USER = value;
+		}
+	}
+
+	public string		UZCHG_DATE {
+		get {
+			return _UZCHG_DATE;
+		}
+		set {
+			_UZCHG_DATE = value;
+		}
+	}
+	
+	public string		UZCHG_USER {
+		get {
+			return _UZCHG_USER;
+		}
+		set {
+			_UZCHG_USER = value;
+		}
+	}
+	
+	#endregion
+		#region *** Behavior ***
+	#endregion
+}
+}
