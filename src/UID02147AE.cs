@@ -1,4 +1,3 @@
-using Dot;
 using System.Collections.Generic;
 using Ixlelin.Framework;
 using Dot.StreamObject;

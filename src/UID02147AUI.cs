@@ -3,13 +3,10 @@ using Ixlelin.Framework.Business;
 using Ixlelin.Framework;
 using Ixlelin.Framework.UI;
 using Ixlelin.Framework.Util;
-using Ixlelin.Framework.Session.M;
 using Dot.StreamObject;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web;
-using Ixlelin.Entity.GroupObject.Agreement;
-using Ixlelin.Entity.GroupObject.Session;
 
 namespace Ixlelin.UserPanel{
 /// <summary>
