@@ -75,8 +75,7 @@ public class UID02147AUI: BaseAction
 							_XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "APPV_CODE";
 					
 					_UID02147AV.ZZPanels["UID02147A","lookup"] = _UID02147AV.ZZLookup;
-					// Stores the lookup text, not a column name, under "column".
-					_UID02147AV.ZZPanels["UID02147A","column"] = _UID02147AV.ZZLookup;
+					_UID02147AV.ZZPanels["UID02147A","column"] = _UID02147AV.ZZWebOption;
 				}
 			} else if(cDefined_Code == "PICKUP") {
 				// Event options come as '|'-separated name=value pairs, Base64-decoded, the same

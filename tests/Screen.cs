@@ -70,6 +70,19 @@ public class Screen
         return writer.ToString();
     }
 
+    /// <summary>The page's form as the browser posts it back, with the given "name=value" pairs in place of its own.</summary>
+    public static string Form(string page, params string[] pairs)
+    {
+        string query = string.Join("&", pairs);
+        foreach (Match input in Regex.Matches(page, "<input type=\"(?:hidden|text)\" name=\"([^\"]*)\"(?: id=\"[^\"]*\")? value=\"([^\"]*)\""))
+        {
+            string name = HttpUtility.HtmlDecode(input.Groups[1].Value);
+            if (!query.StartsWith(name + "=") && !query.Contains("&" + name + "="))
+                query += "&" + HttpUtility.UrlEncode(name) + "=" + HttpUtility.UrlEncode(HttpUtility.HtmlDecode(input.Groups[2].Value));
+        }
+        return query;
+    }
+
     public static string Field(string page, string name)
     {
         return Regex.Match(page, "name=\"" + Regex.Escape(name) + "\" id=\"[^\"]*\" value=\"([^\"]*)\"").Groups[1].Value;
