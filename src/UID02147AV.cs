@@ -240,14 +240,13 @@ namespace Ixlelin.UserPanel {
             objZZCDF.Process();
             AComponent objZZCDF_Txt;
             foreach (VContexts obj in objZZCDF.ZZCDFS) {
-                // The control type comes from the custom field row. Note that the first test reads
-                // CDF_TP_CODE, while the L and N tests read CDF_CODE; the control type changes
-                // only if those fields carry these letters. Anything else becomes a text box.
+                // The control type comes from the custom field row's CDF_TP_CODE: D a date, L a
+                // check box, N a number. Anything else becomes a text box.
                 if (obj.getValue("CDF_TP_CODE") == "D") {
                     objZZCDF_Txt = new WebDateBox();
-                } else if (obj.getValue("CDF_CODE") == "L") {
+                } else if (obj.getValue("CDF_TP_CODE") == "L") {
                     objZZCDF_Txt = new WebCheckBox();
-                } else if (obj.getValue("CDF_CODE") == "N") {
+                } else if (obj.getValue("CDF_TP_CODE") == "N") {
                     objZZCDF_Txt = new WebFloatBox();
                 } else {
                     objZZCDF_Txt = new WebTextBox();
