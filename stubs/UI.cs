@@ -335,7 +335,6 @@ namespace Ixlelin.Framework.UI
 
             QueryRows rows = new QueryRows(Trans);
             rows.CommandText = query.SQLStatement;
-            rows.Top = PageSize;
             rows.Open();
             Wxf = new Wxf();
             Wxf.XDeclareStart();
