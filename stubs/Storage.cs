@@ -139,10 +139,7 @@ namespace Dot.StreamObject
         {
             string table;
             Dictionary<string, PropertyInfo> columns = Mappings(type, out table);
-            List<string> names = new List<string>();
-            foreach (string column in columns.Keys)
-                names.Add(Quote(column));
-            string sql = "SELECT " + string.Join(", ", names) + " FROM " + Quote(table)
+            string sql = "SELECT * FROM " + Quote(table)
                 + (where == "" ? "" : " WHERE " + where) + tail;
 
             List<EntityObject> entitys = new List<EntityObject>();

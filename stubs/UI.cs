@@ -343,16 +343,21 @@ namespace Ixlelin.Framework.UI
             Wxf.XDeclareFinal();
             ZZCOLUMN column = new ZZCOLUMN();
             column.Trans = Trans;
+            bool[] isKey = new bool[query.AttributeMappings.Count];
+            for (int i = 0; i < isKey.Length; i++)
+            {
+                column.getDefault(query.AttributeMappings[i].TableName, query.AttributeMappings[i].ColumnName);
+                isKey[i] = column.PK_COLUMN_BIT;
+            }
             while (!rows.EOF)
             {
                 Wxf.AddNew();
                 List<string> keys = new List<string>();
-                for (int i = 0; i < query.AttributeMappings.Count; i++)
+                for (int i = 0; i < isKey.Length; i++)
                 {
                     AttributeMapping map = query.AttributeMappings[i];
                     Wxf[map.Name] = rows[i];
-                    column.getDefault(map.TableName, map.ColumnName);
-                    if (column.PK_COLUMN_BIT)
+                    if (isKey[i])
                         keys.Add(ZZGeneral.Base64Encoder(map.ColumnName + "=" + rows[i]));
                 }
                 Wxf.PK_DATA = string.Join("|", keys);
