@@ -82,7 +82,7 @@ public class FindTests
     [Fact]
     public void SearchReturnsTheMatchingRowsWithTheirKeysOnlyWithTheAccessRight()
     {
-        new Screen(Gamma);
+        Screen screen = new Screen(Gamma);
         UID02147AM logic = new UID02147AM();
         logic.Trans = new StreamContext(ZZGeneral.DbName());
         logic.ZZLOGON_ID = "ADMIN";
@@ -96,6 +96,10 @@ public class FindTests
         Wxf rows = logic.Search(args, new UID02147AE()).Wxf;
         Assert.Equal("C3 Gamma", rows.Rows[0]["APPV_CODE"] + " " + rows.Rows[0]["APPV_NAME01"]);
         Assert.Equal(new[] { ZZGeneral.Base64Encoder("APPV_CODE=C3") }, rows.Keys);
+        screen.Execute("WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 10) INSERT INTO ZNAPVCDM (APPV_CODE, APPV_NAME01) SELECT 'D' || i, 'Delta' FROM n;");
+        args.Top = 11;
+        args.Data["T1"] = args.Data["V1"] = args.Data["T2"] = args.Data["V2"] = "";
+        Assert.Equal(12, logic.Search(args, new UID02147AE()).Wxf.Rows.Count);
         logic.ZZLOGON_ID = "NOBODY";
         UID02147AE refused = logic.Search(args, new UID02147AE());
         Assert.Equal("NotAccessRight", refused.Exceptions[0].Logistic);
