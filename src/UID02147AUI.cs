@@ -271,8 +271,6 @@ public class UID02147AUI: BaseAction
 			ZZTrace.Debug(ZFILE_NAME,"Process");
 
 		} catch(LogisticException exp) {
-			// Only LogisticException reaches the view's error list; other exceptions are only
-			// logged.
 			_UID02147AV.Exceptions.Add(exp);
 			ZZTrace.Error(ZFILE_NAME,exp);
 			
@@ -283,6 +281,7 @@ public class UID02147AUI: BaseAction
 			ZZTrace.Error(ZFILE_NAME,ex);
 			}
 		} catch(Exception exp) {
+			_UID02147AV.Exceptions.Add(new LogisticException("UID02147A", exp.GetType().Name, exp.Message));
 			ZZTrace.Error(ZFILE_NAME,exp);
 			
 			try {
@@ -290,9 +289,9 @@ public class UID02147AUI: BaseAction
 			} catch (Exception) {
 			}
 		} finally {
-			// Always runs; if StreamContext construction threw, Trans may not have been assigned
-			// here.
-			Trans.Close();
+			// Always runs; if StreamContext construction threw, Trans was not assigned.
+			if (Trans != null)
+				Trans.Close();
 
 			ZZTrace.Debug(ZFILE_NAME,"Finally");
 		}

@@ -49,6 +49,8 @@ public class MaintainTests
         page = Post(screen, "ADDNEW,", "VIEW", "ADDNEW", "A1", "Other");
         Assert.Equal("APPV_CODE DataExist A1;", Screen.Exceptions(page));
         Assert.Equal("Other", Screen.Field(page, Name));
+        screen.Execute("CREATE TRIGGER Refuse BEFORE INSERT ON ZNAPVCDM BEGIN SELECT RAISE(ABORT, 'refused'); END;");
+        Assert.Contains("<li>UID02147A SqliteException", Post(screen, "ADDNEW,", "VIEW", "ADDNEW", "C3", "Gamma"));
         Assert.Equal("A1,B2", screen.Query("SELECT APPV_CODE FROM ZNAPVCDM ORDER BY 1"));
         Assert.Equal("Alpha", screen.Query("SELECT APPV_NAME01 FROM ZNAPVCDM WHERE APPV_CODE = 'A1'"));
     }
