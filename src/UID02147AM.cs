@@ -162,7 +162,6 @@ namespace Ixlelin.UserPanel
             }
             _wxf.XDeclareFinal();
 
-            AttributeMapping _map;
             ZZCOLUMN objZZCOLUMN = new ZZCOLUMN();
             objZZCOLUMN.Trans = Trans;
             string rowData;
@@ -176,16 +175,15 @@ namespace Ixlelin.UserPanel
                 i = 0;
                 foreach (AttributeMapping map in objZZQLite.AttributeMappings)
                 {
-                    _map = map;
                     // Cells are read by position, so the order of AttributeMappings must match the
                     // column order of the generated SELECT. Reordering either side shifts values
                     // into the wrong fields.
                     cellData = objQueryRows[i];
-                    _wxf[_map.Name] = cellData;
+                    _wxf[map.Name] = cellData;
 
                     // Column metadata is looked up for every cell of every row. Only columns
                     // flagged as primary key go into PK_DATA.
-                    objZZCOLUMN.getDefault(_map.TableName, _map.ColumnName);
+                    objZZCOLUMN.getDefault(map.TableName, map.ColumnName);
                     if (objZZCOLUMN.PK_COLUMN_BIT)
                     {
                         if (rowData != "")
@@ -195,7 +193,7 @@ namespace Ixlelin.UserPanel
                         // segments are joined with "|". The Base64 alphabet has no pipe, so a pipe
                         // inside a key value cannot break the later split. With two key columns
                         // the result is "seg1|seg2".
-                        rowData += ZZGeneral.Base64Encoder(_map.ColumnName + "=" + cellData);
+                        rowData += ZZGeneral.Base64Encoder(map.ColumnName + "=" + cellData);
                     }
 
                     i++;
@@ -257,16 +255,16 @@ namespace Ixlelin.UserPanel
                     if (_Entity.P_DATA == "")
                     {
                         if (bAsc)
-                            objCondition.GreaterThan("APPV_CODE", (object)_Entity.APPV_CODE);
+                            objCondition.GreaterThan("APPV_CODE", _Entity.APPV_CODE);
                         else
-                            objCondition.LessThan("APPV_CODE", (object)_Entity.APPV_CODE);
+                            objCondition.LessThan("APPV_CODE", _Entity.APPV_CODE);
                     }
                     else
                     {
                         if (bAsc)
-                            objCondition.GreaterThan("APPV_CODE", (object)_Entity.P_DATA);
+                            objCondition.GreaterThan("APPV_CODE", _Entity.P_DATA);
                         else
-                            objCondition.LessThan("APPV_CODE", (object)_Entity.P_DATA);
+                            objCondition.LessThan("APPV_CODE", _Entity.P_DATA);
                     }
                     objRetrieveEntity.OrderBy("APPV_CODE", bAsc);
                     break;
@@ -275,12 +273,12 @@ namespace Ixlelin.UserPanel
                     // nearest preceding record is then entitys[0].
                     if (bAsc)
                     {
-                        objCondition.LessThan("APPV_CODE", (object)_Entity.APPV_CODE);
+                        objCondition.LessThan("APPV_CODE", _Entity.APPV_CODE);
                         objRetrieveEntity.OrderBy("APPV_CODE", !bAsc);
                     }
                     else
                     {
-                        objCondition.GreaterThan("APPV_CODE", (object)_Entity.APPV_CODE);
+                        objCondition.GreaterThan("APPV_CODE", _Entity.APPV_CODE);
                         objRetrieveEntity.OrderBy("APPV_CODE", !bAsc);
                     }
                     break;
@@ -318,14 +316,14 @@ namespace Ixlelin.UserPanel
                     // in the configured order.
                     if (_Entity.APPV_CODE != "")
                     {
-                        objCondition.Equals("APPV_CODE", (object)_Entity.APPV_CODE);
+                        objCondition.Equals("APPV_CODE", _Entity.APPV_CODE);
                     }
                     objRetrieveEntity.OrderBy("APPV_CODE", bAsc);
                     break;
                 default:
                     if (_Entity.APPV_CODE != "")
                     {
-                        objCondition.Equals("APPV_CODE", (object)_Entity.APPV_CODE);
+                        objCondition.Equals("APPV_CODE", _Entity.APPV_CODE);
                     }
                     objRetrieveEntity.OrderBy("APPV_CODE", bAsc);
                     break;
@@ -506,7 +504,7 @@ namespace Ixlelin.UserPanel
 
                 objRetrieveEntity = new CriteriaRetrieve(typeof(ZNAPVCDMEntity));
                 objCondition = objRetrieveEntity.NewCondition();
-                objCondition.Equals("APPV_CODE", (object)_Entity.APPV_CODE);
+                objCondition.Equals("APPV_CODE", _Entity.APPV_CODE);
 			#region DataPermission
 			// The update rights condition is part of the lookup itself. A record the user may not
 			// update is reported as DataNotFd, exactly like a missing one.
@@ -577,7 +575,7 @@ namespace Ixlelin.UserPanel
 			
                 objRetrieveEntity = new CriteriaRetrieve(typeof(ZNAPVCDMEntity));
                 objCondition = objRetrieveEntity.NewCondition();
-                objCondition.Equals("APPV_CODE", (object)_Entity.APPV_CODE);
+                objCondition.Equals("APPV_CODE", _Entity.APPV_CODE);
 			#region DataPermission
 			// Delete rights filter the lookup the same way. A record outside those rights yields
 			// DataNotFd and is not deleted.
