@@ -293,10 +293,10 @@ namespace Ixlelin.UserPanel
                     lookupData       = objEventArgs.Data["LOOKUP_DATA"];
 
                     lookupColumnName = lookupColumnName + ";";
-                    string[] dir = lookupColumnName.Split(';');
-                    for (int i = 0; i < dir.Length; ++i)
+                    string[] lookupColumns = lookupColumnName.Split(';');
+                    for (int i = 0; i < lookupColumns.Length; ++i)
                     {
-                        dataFieldName = dir[i];
+                        dataFieldName = lookupColumns[i];
 
                         if (objEventArgs.Data.Count > 1)
                         {

@@ -59,13 +59,13 @@ public class UID02147AUI: BaseAction
 					} else {
 						// The any-column search sends a list of columns, each prefixed with ';',
 						// e.g. ";ZNAPVCDM.APPV_CODE;ZNAPVCDM.APPV_NAME01".
-						string cString = "";
+						string cAnyColumns = "";
 
-						cString += ";ZNAPVCDM.APPV_CODE";
-						cString += ";ZNAPVCDM.APPV_NAME01";
+						cAnyColumns += ";ZNAPVCDM.APPV_CODE";
+						cAnyColumns += ";ZNAPVCDM.APPV_NAME01";
 
 							_XEventArgs.Data["LOOKUP_DATA"] = _UID02147AV.ZZLookup;
-							_XEventArgs.Data["LOOKUP_COLUMN_NAME"] = cString;
+							_XEventArgs.Data["LOOKUP_COLUMN_NAME"] = cAnyColumns;
 						
 						_UID02147AV.ZZPanels["UID02147A","lookup"] = _UID02147AV.ZZLookup;
 						_UID02147AV.ZZPanels["UID02147A","column"] = "ZZLOOKUP_ANY_COLUMN";

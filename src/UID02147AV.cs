@@ -391,13 +391,13 @@ namespace Ixlelin.UserPanel {
             odBtns.Process();
             objWebBTNS = odBtns.XWebBTNS;
 
-            ZZBTNS zBtns123 = new ZZBTNS();
-            zBtns123.BTNS_CODE = "UID02147A_FUNS;Basic_VFS";
-            zBtns123.UID_CODE = UID_CODE;
-            zBtns123.BTN_CLASS_CODE = "FUNS";
-            zBtns123.Trans = Trans;
-            zBtns123.DATA_STATUS_CODE = _UID02147AEntity.DATA_STATUS_CODE;
-            zBtns123.Process();
+            ZZBTNS zBtnsFuns = new ZZBTNS();
+            zBtnsFuns.BTNS_CODE = "UID02147A_FUNS;Basic_VFS";
+            zBtnsFuns.UID_CODE = UID_CODE;
+            zBtnsFuns.BTN_CLASS_CODE = "FUNS";
+            zBtnsFuns.Trans = Trans;
+            zBtnsFuns.DATA_STATUS_CODE = _UID02147AEntity.DATA_STATUS_CODE;
+            zBtnsFuns.Process();
             ZZBTNS zBtnsPrint = new ZZBTNS();
             zBtnsPrint.BTNS_CODE = "ADVANCE;UID02147A";
             zBtnsPrint.UID_CODE = UID_CODE;
@@ -430,14 +430,14 @@ namespace Ixlelin.UserPanel {
                 // single column, so for example "ZNAPVCDM.APPV_NAME01" with "abc" filters on that
                 // column only.
                 if (_WebOption.Text != "" && _WebLookup.Text != "") {
-                    string z0workingKeywords = "";
-                    z0workingKeywords += ";ZNAPVCDM.APPV_CODE";
-                    z0workingKeywords += ";ZNAPVCDM.APPV_NAME01";
+                    string cAnyColumns = "";
+                    cAnyColumns += ";ZNAPVCDM.APPV_CODE";
+                    cAnyColumns += ";ZNAPVCDM.APPV_NAME01";
                     ZZTrace.Error(ZFILE_NAME, "lookup_xxxxxx" + _WebOption.Text);
                     if (_WebOption.Text.IndexOf(";") >= 0) {
                         _WebCellsPanel.AddXWhereClause("ZZLOOKUP_ANY_COLUMN", _WebOption.Text, _WebLookup.Text);
                     } else if (_WebOption.Text == "ZZLOOKUP_ANY_COLUMN") {
-                        _WebCellsPanel.AddXWhereClause("ZZLOOKUP_ANY_COLUMN", z0workingKeywords, _WebLookup.Text);
+                        _WebCellsPanel.AddXWhereClause("ZZLOOKUP_ANY_COLUMN", cAnyColumns, _WebLookup.Text);
                     } else {
                         _WebCellsPanel.AddXWhereClause("", _WebOption.Text, _WebLookup.Text);
                     }
