@@ -306,8 +306,6 @@ public class UID02147AUI: BaseAction
 
 		// DbName has to be set before Process opens the transaction.
 		DbName = _UID02147AV.DbName;
-
-		DbName = _UID02147AV.DbName;
 		
 		ZZEventArgs = _UID02147AV.ZZEventArgs;
 		

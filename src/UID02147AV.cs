@@ -257,7 +257,7 @@ namespace Ixlelin.UserPanel {
                 objZZCDF_Txt.Length = obj.getInteger("CDF_LENGTH");
                 objZZCDF_Txt.Height = 1;
                 objZZCDF_Txt.Decimal_Point = obj.getInteger("DECIMAL_POINT");
-                objZZCDF_Txt.STATUS_CODE = obj.getValue("STATUS_CODE"); ;
+                objZZCDF_Txt.STATUS_CODE = obj.getValue("STATUS_CODE");
                 // A field is required exactly when its column is not nullable.
                 objZZCDF_Txt.Compulsory = !obj.getBoolean("COLUMN_NULLABLE");
                 // A label ID takes priority and goes through translated captions. Without one, the
